@@ -188,7 +188,7 @@ public class ButtonManager : MonoBehaviour {
 
         string text = (!isLangJa ? "Sound " : "サウンド ");
         // A stored flag of true means muted. For example, a true flag shows "Sound OFF".
-        text += !config.GetConfigFlag(ConfigManager.TYPE.SOUND) ? "OFF" : "ON";
+        text += config.GetConfigFlag(ConfigManager.TYPE.SOUND) ? "OFF" : "ON";
         this.soundConfigButtonText.text = text;
     }
 
