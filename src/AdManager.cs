@@ -2,6 +2,18 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
+[System.Serializable]
+public class AdTypeData {
+	public string banner_type;
+	public string inst_type;
+	public string nativead_type;
+	public string dialogad_type;
+
+	public override string ToString() {
+		return "banner_type:" + banner_type + " inst_type:" + inst_type + " nativead_type:" + nativead_type + " dialogad_type:" + dialogad_type;
+	}
+}
+
 /// <summary>
 /// Picks one banner, interstitial and native ad network at startup from a server setting; any
 /// unknown or missing value falls back to nend.
