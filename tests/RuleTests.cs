@@ -45,24 +45,23 @@ public class RuleTests : GameTest {
     public void TheReviewDialogShowsFromDaySevenHalfTheTimeUntilAnswered() {
         Pet(days: 10);
         Boot();
-        Do("press water");
-        Run(2.5f);
-        Random.InitState(Seed(r => r.Next(0, 2) != 0));
-        Do("press close");
+        CleanWithReviewDraw(1);
         Assert.Contains("[ad] admob interstitial", Out);
-        Do("press water");
-        Run(2.5f);
-        Random.InitState(Seed(r => r.Next(0, 2) == 0));
-        Do("press close");
+        CleanWithReviewDraw(0);
         Assert.StartsWith("Thank you for playing! If you enjoy playing this app", Dialogs.Last());
         Assert.Single(Out.Split("interstitial").Skip(1));
         Do("yes");
         Assert.Contains("[browser] open https://play.google.com/store/apps/details?id=com.example.petapp.rabbit", Out);
+        CleanWithReviewDraw(0);
+        Assert.Equal(2, Out.Split("interstitial").Length - 1);
+    }
+
+    /// <summary>Cleans, then closes the "Completed!" dialog with the review dialog's draw set.</summary>
+    void CleanWithReviewDraw(int draw) {
         Do("press water");
         Run(2.5f);
-        Random.InitState(Seed(r => r.Next(0, 2) == 0));
+        Random.InitState(Seed(r => r.Next(0, 2) == draw));
         Do("press close");
-        Assert.Equal(2, Out.Split("interstitial").Length - 1);
     }
 
     [Fact]
