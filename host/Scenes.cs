@@ -11,10 +11,9 @@ public static class Scenes {
         Engine.AddScene("default", BuildDefault);
     }
 
-    static GameObject Obj(string name, GameObject parent = null, bool active = true) {
+    static GameObject Obj(string name, GameObject parent = null) {
         var obj = new GameObject(name);
         obj.transform.SetParent(parent?.transform, false);
-        obj.SetActive(active);
         return obj;
     }
 
