@@ -225,9 +225,9 @@ public class AppManager : MonoBehaviour {
         Debug.Log("OnApplicationPause:" + pauseStatus.ToString());
         if(pauseStatus){
             _registerLocalNotifications();
-        } else {
+        } else if(state != STATE.CANT_UPDATE_WAITING){
 			// Any resume moves to RESUME, even from a waiting or dialog state, so that flow starts
-			// again from here.
+			// again from here; only the death dialog's wait is kept, so death is not shown twice.
 			state = STATE.RESUME;
         }
     }

@@ -105,7 +105,10 @@ public class JobTests : GameTest {
         Boot();
         Assert.DoesNotContain("pet:", Look);
         Assert.Contains("buttons: \n", Look);
-        Assert.Equal(" Your Bun has died.\nLet's grow the new one.", Dialogs.Last());
+        Assert.Equal(" Your Bun has died.\nLet's grow the new one.", Dialogs.Single());
+        Do("pause", "resume");
+        Run(10);
+        Assert.Single(Dialogs);
         Do("yes");
         Run(1);
         Assert.Contains("name=Rabbit | day=Day 1", Look);
