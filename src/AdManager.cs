@@ -155,10 +155,15 @@ public class AdManager : MonoBehaviour {
 		WWW www = new WWW(serverNoticeUrl);
 		yield return www;
 
-		// An error, a body that is not JSON-shaped, or an empty array all give a default
-		// AdTypeData.
+		// An error, a body that is not JSON-shaped, an empty array, or JSON that does not read as
+		// AdTypeData all give a default AdTypeData.
 		if (www.error == null && IsJson(www.text) && www.text != "[]") {
-			AdTypeData data = LitJson.JsonMapper.ToObject<AdTypeData>(www.text);
+			AdTypeData data;
+			try {
+				data = LitJson.JsonMapper.ToObject<AdTypeData>(www.text);
+			} catch (System.Exception) {
+				data = new AdTypeData();
+			}
 			callback(data);
 		} else {
 			Debug.Log(www.error);

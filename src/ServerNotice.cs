@@ -69,10 +69,15 @@ public class ServerNotice:MonoBehaviour{
 		var serverNoticeUrl = Define.SERVER_NOTICE_URL;
 		WWW www = new WWW(serverNoticeUrl);
 		yield return www;
-        // Network errors and non-JSON replies both yield an empty list, so the callback always
-        // runs.
+        // Network errors, non-JSON replies and JSON that is not a notice array all yield an empty
+        // list, so the callback always runs.
         if (www.error == null && IsJson(www.text)){
-			serverNoticeData[] dataList = JsonMapper.ToObject<serverNoticeData[]>(www.text);
+			serverNoticeData[] dataList;
+			try {
+				dataList = JsonMapper.ToObject<serverNoticeData[]>(www.text);
+			} catch (Exception) {
+				dataList = new serverNoticeData[0];
+			}
 			callback(dataList);
 		}else{
 			Debug.Log(www.error);
