@@ -97,7 +97,7 @@ public class AdManager : MonoBehaviour {
 		}
 	}
 
-	public void ShowDilaogAd(int per=100){
+	public void ShowDialogAd(int per=100){
 		var random_num = Random.Range(0, 100);
 		// per is a percentage: with per=30 an ad shows when the roll in 0..99 is below 30, so 30
 		// of 100 calls; 100 or more always shows.
@@ -109,7 +109,7 @@ public class AdManager : MonoBehaviour {
 				break;
 			case "imobile":
 			default:
-				IMobileSdkAdsUnityPlugin.registerFullScreen(Define.IMOBILE_DIALOG_PERTNER_ID, Define.IMOBILE_DIALOG_MEDIA_ID, Define.IMOBILE_DIALOG_SPOT_ID);
+				IMobileSdkAdsUnityPlugin.registerFullScreen(Define.IMOBILE_DIALOG_PARTNER_ID, Define.IMOBILE_DIALOG_MEDIA_ID, Define.IMOBILE_DIALOG_SPOT_ID);
 				IMobileSdkAdsUnityPlugin.start(Define.IMOBILE_DIALOG_SPOT_ID);
 				IMobileSdkAdsUnityPlugin.show(Define.IMOBILE_DIALOG_SPOT_ID);
 				break;

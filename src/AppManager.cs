@@ -93,7 +93,7 @@ public class AppManager : MonoBehaviour {
                         ServerNotice.Instance.CheckServerNotice((result) => {
                             if(!result){
                                 //2016/09/24 ダイアログクリック確率は変更をさけるためそのまま
-                                adManager.ShowDilaogAd();
+                                adManager.ShowDialogAd();
                             }
                         });
                     } else {
@@ -155,15 +155,15 @@ public class AppManager : MonoBehaviour {
 
     public void ShowNewDialog(){
         DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1,Define.NORMAL_DIALOG_SELECT_TEXT_2,Define.NORMAL_DIALOG_SELECT_TEXT_3);
-        DialogManager.Instance.ShowSubmitDialog(!isLangJa ? "Grow your " + Define.DEFAULA_PLAYE_NAME + "!" : "あなたの" + Define.DEFAULA_PLAYE_NAME + "を育てましょう", !isLangJa ? "Care of " + Define.DEFAULA_PLAYE_NAME + " is very easy.\nFeed your " + Define.DEFAULA_PLAYE_NAME + " once every four days and clean once a week." : "育て方はとっても簡単です。\n四日に一度は餌をやり、一週間に一度は掃除しましょう。\n" + Define.DEFAULA_PLAYE_NAME + "は毎日少しずつ大きくなります。", (result) => {
+        DialogManager.Instance.ShowSubmitDialog(!isLangJa ? "Grow your " + Define.DEFAULT_PLAYER_NAME + "!" : "あなたの" + Define.DEFAULT_PLAYER_NAME + "を育てましょう", !isLangJa ? "Care of " + Define.DEFAULT_PLAYER_NAME + " is very easy.\nFeed your " + Define.DEFAULT_PLAYER_NAME + " once every four days and clean once a week." : "育て方はとっても簡単です。\n四日に一度は餌をやり、一週間に一度は掃除しましょう。\n" + Define.DEFAULT_PLAYER_NAME + "は毎日少しずつ大きくなります。", (result) => {
             DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1,Define.NORMAL_DIALOG_SELECT_TEXT_2,Define.NORMAL_DIALOG_SELECT_TEXT_3);
-            DialogManager.Instance.ShowSubmitDialog(!isLangJa ? "First, Let's feed your " + Define.DEFAULA_PLAYE_NAME + "." : "さっそく餌をあげてみましょう", !isLangJa ? Define.DEFAULA_PLAYE_NAME + " looks a little hungry.\nFeed it until full." : Define.DEFAULA_PLAYE_NAME + "は少しおなかが減っているようです。\n満腹になるまで餌をあげましょう。", (nextresult) => {
+            DialogManager.Instance.ShowSubmitDialog(!isLangJa ? "First, Let's feed your " + Define.DEFAULT_PLAYER_NAME + "." : "さっそく餌をあげてみましょう", !isLangJa ? Define.DEFAULT_PLAYER_NAME + " looks a little hungry.\nFeed it until full." : Define.DEFAULT_PLAYER_NAME + "は少しおなかが減っているようです。\n満腹になるまで餌をあげましょう。", (nextresult) => {
 
             });
         });
         // Clean water and the NORMAL state are set right away, without waiting for either dialog
         // to close.
-        waterManager.SetWaterCleen();
+        waterManager.SetWaterClean();
         state = STATE.NORMAL;
     }
 
@@ -216,7 +216,7 @@ public class AppManager : MonoBehaviour {
         var playerName = playerClass.GetPlayerName();
 
         DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1,Define.NORMAL_DIALOG_SELECT_TEXT_2,Define.NORMAL_DIALOG_SELECT_TEXT_3);
-        DialogManager.Instance.ShowSubmitDialog(!isLangJa ? "Your " + playerName + " has died.\nLet's grow the new one." : playerName + "は死んでしまいました……。\n新しい" + Define.DEFAULA_PLAYE_NAME + "を育てましょう。", (result) => {
+        DialogManager.Instance.ShowSubmitDialog(!isLangJa ? "Your " + playerName + " has died.\nLet's grow the new one." : playerName + "は死んでしまいました……。\n新しい" + Define.DEFAULT_PLAYER_NAME + "を育てましょう。", (result) => {
             state = STATE.RESET;
         });
     }
@@ -248,7 +248,7 @@ public class AppManager : MonoBehaviour {
 
     private void _showPoolLvUpDialog(){
         DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1,Define.NORMAL_DIALOG_SELECT_TEXT_2,Define.NORMAL_DIALOG_SELECT_TEXT_3);
-        DialogManager.Instance.ShowSelectDialog(!isLangJa ? "Do you want to change more big cage?" : "もう少し広いケージに変更しますか？", !isLangJa ? "(*" + Define.DEFAULA_PLAYE_NAME + " will look smaller than now.)" : "（変更すると、" + Define.DEFAULA_PLAYE_NAME + "が今までより小さく見えます）", (result) => {
+        DialogManager.Instance.ShowSelectDialog(!isLangJa ? "Do you want to change more big cage?" : "もう少し広いケージに変更しますか？", !isLangJa ? "(*" + Define.DEFAULT_PLAYER_NAME + " will look smaller than now.)" : "（変更すると、" + Define.DEFAULT_PLAYER_NAME + "が今までより小さく見えます）", (result) => {
             if(result){
                 growManager.incrementPoolLv();
             } else {
@@ -292,7 +292,7 @@ public class AppManager : MonoBehaviour {
         // 30,240,000 s.
         for(int i=2;i<=50;i++){
             noticeSeconds = 7 * 24 * 60 * 60 * i;
-            var message = !isLangJa ? "Remember " + Define.DEFAULA_PLAYE_NAME + "..." : Define.DEFAULA_PLAYE_NAME + "のこと、たまには思い出してあげてください…";
+            var message = !isLangJa ? "Remember " + Define.DEFAULT_PLAYER_NAME + "..." : Define.DEFAULT_PLAYER_NAME + "のこと、たまには思い出してあげてください…";
            Notification.RegisterLocalNotification(id, noticeSeconds, message);
             id++;
         }

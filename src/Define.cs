@@ -12,13 +12,13 @@ public class Define : MonoBehaviour {
 
     public static string IOS_STORE_ID = "IOS_STORE_ID_PLACEHOLDER";
 
-    public static string DEFAULA_PLAYE_NAME = Application.systemLanguage != SystemLanguage.Japanese ? "Rabbit" : "ウサギ";
+    public static string DEFAULT_PLAYER_NAME = Application.systemLanguage != SystemLanguage.Japanese ? "Rabbit" : "ウサギ";
     public static string APP_TITLE = Application.systemLanguage != SystemLanguage.Japanese ? "Rabbit" : "癒しのウサギ育成";
 
 
     public static string UNITYADS_ID = "";
 
-    public static string IMOBILE_DIALOG_PERTNER_ID = "IMOBILE_PARTNER_ID_PLACEHOLDER";
+    public static string IMOBILE_DIALOG_PARTNER_ID = "IMOBILE_PARTNER_ID_PLACEHOLDER";
 	public static string IMOBILE_DIALOG_MEDIA_ID = "IMOBILE_MEDIA_ID_PLACEHOLDER";
     public static string IMOBILE_DIALOG_SPOT_ID = "IMOBILE_SPOT_ID_PLACEHOLDER";
 
@@ -29,15 +29,15 @@ public class Define : MonoBehaviour {
     /// The shared query string becomes "?appid=rabbit&amp;osname=android&amp;version=1.2". The
     /// endpoint URLs append further parameters after it with "&amp;".
     /// </summary>
-    public static string DEFAULT_SERVAER_PARAM = "?appid=" + APP_ID + "&osname=" + OS_NAME + "&version=" + BUNDLE_VERSION;
+    public static string DEFAULT_SERVER_PARAM = "?appid=" + APP_ID + "&osname=" + OS_NAME + "&version=" + BUNDLE_VERSION;
 
-    public static string SERVER_NOTICE_URL = SERVER_NOTICE_ROOT_URL + DEFAULT_SERVAER_PARAM;
-    public static string SERVER_ADTYPE_URL = SERVER_NOTICE_ROOT_URL + "adType_index" + DEFAULT_SERVAER_PARAM;
+    public static string SERVER_NOTICE_URL = SERVER_NOTICE_ROOT_URL + DEFAULT_SERVER_PARAM;
+    public static string SERVER_ADTYPE_URL = SERVER_NOTICE_ROOT_URL + "adType_index" + DEFAULT_SERVER_PARAM;
 
-    public static string DATA_TRANSFER_GET_URL = SERVER_NOTICE_ROOT_URL + "dataTransfer_get" + DEFAULT_SERVAER_PARAM;
-    public static string DATA_TRANSFER_ADD_URL = SERVER_NOTICE_ROOT_URL + "dataTransfer_add" + DEFAULT_SERVAER_PARAM;
+    public static string DATA_TRANSFER_GET_URL = SERVER_NOTICE_ROOT_URL + "dataTransfer_get" + DEFAULT_SERVER_PARAM;
+    public static string DATA_TRANSFER_ADD_URL = SERVER_NOTICE_ROOT_URL + "dataTransfer_add" + DEFAULT_SERVER_PARAM;
 
-    public static string OTHER_APPS_URL = SERVER_NOTICE_ROOT_URL + "redirect_otherapps" + DEFAULT_SERVAER_PARAM;
+    public static string OTHER_APPS_URL = SERVER_NOTICE_ROOT_URL + "redirect_otherapps" + DEFAULT_SERVER_PARAM;
 
 
     public static string IOS_STORE_URL = Application.systemLanguage != SystemLanguage.Japanese ? "https://itunes.apple.com/app/id" + IOS_STORE_ID : "https://itunes.apple.com/jp/app/id" + IOS_STORE_ID;

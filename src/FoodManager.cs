@@ -126,9 +126,9 @@ public class FoodManager : MonoBehaviour {
 
     private double _getPassedSecFromLastHungryParamUpdateDate() {
         System.DateTime now = System.DateTime.Now;
-        string lastHungierUpdateDateString = this._getLastHungryParamUpdateDateString();
+        string lastHungryUpdateDateString = this._getLastHungryParamUpdateDateString();
         // The time is stored as a DateTime.ToBinary value written out as a decimal string.
-        System.DateTime lastHungryUpdateDate = System.DateTime.FromBinary(System.Convert.ToInt64(lastHungierUpdateDateString));
+        System.DateTime lastHungryUpdateDate = System.DateTime.FromBinary(System.Convert.ToInt64(lastHungryUpdateDateString));
         return (now - lastHungryUpdateDate).TotalSeconds;
     }
 
@@ -148,15 +148,15 @@ public class FoodManager : MonoBehaviour {
         int savedHungryParam = this._getSavedHungryParam();
         // Over 4 days (345600 s) the value drops 100 points. For example, after 1 day a stored 70
         // gives 70 - 25 = 45.
-        int calculatedHungeryParam = savedHungryParam - (int)((passedSec / this._getDeathHungrySeconds()) * 100);
-        calculatedHungeryParam = Mathf.Max(calculatedHungeryParam, 0);
+        int calculatedHungryParam = savedHungryParam - (int)((passedSec / this._getDeathHungrySeconds()) * 100);
+        calculatedHungryParam = Mathf.Max(calculatedHungryParam, 0);
         // Writing back resets the timestamp. Because the point loss is truncated, up to one
         // point's worth of time (3456 s) can be lost with each write.
-        if (calculatedHungeryParam != savedHungryParam) {
-            this._setSavedHungryParam(calculatedHungeryParam);
+        if (calculatedHungryParam != savedHungryParam) {
+            this._setSavedHungryParam(calculatedHungryParam);
         }
 
-        return calculatedHungeryParam;
+        return calculatedHungryParam;
     }
 
     private double _getDeathHungrySeconds() {

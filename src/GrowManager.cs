@@ -131,7 +131,7 @@ public class GrowManager : MonoBehaviour {
 	private int _getPoolLv(){
 		return PlayerPrefs.GetInt (poolLvSaveStringKey, 0);
 	}
-	private void _resrtPoolLv(){
+	private void _resetPoolLv(){
 		PlayerPrefs.SetInt (poolLvSaveStringKey, 0);
 	}
 	public void incrementPoolLv(){
@@ -154,6 +154,6 @@ public class GrowManager : MonoBehaviour {
 	
 	public void reset(){
 		timeManager.reset ();
-		_resrtPoolLv();
+		_resetPoolLv();
 	}
 }

@@ -62,7 +62,7 @@ public class IMobileNativeAd : MonoBehaviour {
 				PlayImageUtScale();
 			}
 			if(isUseTextEffect){
-				StartCoroutine(PlayTextAnimaiton());
+				StartCoroutine(PlayTextAnimation());
 			}
 			ad.setClickListener(this.AdImage.gameObject);
 		};
@@ -82,7 +82,7 @@ public class IMobileNativeAd : MonoBehaviour {
 	}
 
 	// テキストアニメーション
-	private IEnumerator PlayTextAnimaiton() {
+	private IEnumerator PlayTextAnimation() {
         // タイマー
 		float timer = 0.0f;
         // 何文字目まで表示しているかカウント

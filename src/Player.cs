@@ -45,7 +45,7 @@ public class Player : MonoBehaviour {
 		// Type 0 means no pet has been chosen yet, so this is the first launch.
 		if (GetPlayerType() == 0) {
 			SetPlayerType (1);
-			string playerName = Define.DEFAULA_PLAYE_NAME;
+			string playerName = Define.DEFAULT_PLAYER_NAME;
 			SetPlayerName (playerName);
 			SetPlayerGraphic ();
 			StartMoveRandom ();

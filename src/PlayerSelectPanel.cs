@@ -11,7 +11,7 @@ public class PlayerSelectPanel : MonoBehaviour {
 		// Type ids of zero or less are ignored, since 0 means no pet chosen.
 		if (typeId > 0) {
 			DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1,Define.NORMAL_DIALOG_SELECT_TEXT_2,Define.NORMAL_DIALOG_SELECT_TEXT_3);
-			DialogManager.Instance.ShowSelectDialog((!isLangJa)?("Are you sure you want to keep this "+Define.DEFAULA_PLAYE_NAME+"?"):("その"+Define.DEFAULA_PLAYE_NAME+"でよろしいですか？"), result => {
+			DialogManager.Instance.ShowSelectDialog((!isLangJa)?("Are you sure you want to keep this "+Define.DEFAULT_PLAYER_NAME+"?"):("その"+Define.DEFAULT_PLAYER_NAME+"でよろしいですか？"), result => {
 				if(result){
 					FindObjectOfType<Player> ().SetPlayerType (typeId);
 					FindObjectOfType<Player> ().SetPlayerGraphic ();

@@ -70,7 +70,7 @@ public class WaterManager : MonoBehaviour {
 	public void changeWater(){
 		StartCoroutine ("_execChangeWater");
 	}
-	public void SetWaterCleen(){
+	public void SetWaterClean(){
 		_updateLastWaterChangeDateString ();
 		_updateWaterColor();
 	}
