@@ -150,9 +150,7 @@ public class AdManager : MonoBehaviour {
 	}
 
 	private IEnumerator GetJson(System.Action<AdTypeData> callback) {
-		string serverNoticeUrl = Define.SERVER_ADTYPE_URL;
-
-		WWW www = new WWW(serverNoticeUrl);
+		WWW www = new WWW(Define.SERVER_ADTYPE_URL);
 		yield return www;
 
 		// An error, a body that is not JSON-shaped, an empty array, or JSON that does not read as

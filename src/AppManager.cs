@@ -204,9 +204,7 @@ public class AppManager : MonoBehaviour {
 		DialogManager.Instance.ShowSelectDialog(Define.REVIEW_DIALOG_TITLE, Define.REVIEW_DIALOG_BODY, (result) => {
 			PlayerPrefs.SetInt (reviewFlagName, 1);
 			if(result){
-				var url  = string.Empty;
-				url = Define.AN_STORE_URL;
-				Application.OpenURL(url);
+				Application.OpenURL(Define.AN_STORE_URL);
 			}
 		});
 		return true;

@@ -75,7 +75,7 @@ public class ButtonManager : MonoBehaviour {
                 // Canvas.
                 this.CloseMenuPanel();
 
-                GameObject nameInputPanel = (GameObject)Instantiate(this.nameInputPanelPrefab);
+                GameObject nameInputPanel = Instantiate(this.nameInputPanelPrefab);
                 nameInputPanel.transform.SetParent(GameObject.Find("Canvas").transform, false);
 
                 break;
@@ -137,11 +137,7 @@ public class ButtonManager : MonoBehaviour {
 
             case "review":
 
-                string storeUrl = string.Empty;
-               storeUrl = Define.AN_STORE_URL;
-
-
-                Application.OpenURL(storeUrl);
+                Application.OpenURL(Define.AN_STORE_URL);
                 break;
 
             case "quit":

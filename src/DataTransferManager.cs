@@ -63,7 +63,7 @@ public class DataTransferManager : MonoBehaviour {
     }
 
     public void StartGetData() {
-        GameObject codeInputPanel = (GameObject)Instantiate(this.codeInputPanelPrefab);
+        GameObject codeInputPanel = Instantiate(this.codeInputPanelPrefab);
         codeInputPanel.transform.SetParent(GameObject.Find("Canvas").transform, false);
         
     }
@@ -80,7 +80,6 @@ public class DataTransferManager : MonoBehaviour {
             // 送信できた場合
             if (resultText != string.Empty) {
                 DataTransferGetResult resultData = JsonMapper.ToObject<DataTransferGetResult>(resultText);
-                string message = resultData.name + "\n" + resultData.date_text;
                 // The name and first-save date from the server replace the local ones. The scene
                 // is then reloaded so every component reads them again.
                 GameObject.FindObjectOfType<Player>().SetPlayerName(resultData.name);
@@ -108,8 +107,7 @@ public class DataTransferManager : MonoBehaviour {
     /// </summary>
     IEnumerator GetJson(string url, Action<string> callback) {
 
-        string serverNoticeUrl = url;
-        WWW www = new WWW(serverNoticeUrl);
+        WWW www = new WWW(url);
 
         yield return www;
 

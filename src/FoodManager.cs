@@ -66,7 +66,7 @@ public class FoodManager : MonoBehaviour {
 
     public void PostFood() {
         Vector2 foodPos = new Vector2(Random.Range(-3f, 3f), 6);
-        GameObject food = Instantiate(this.foodPrefab, foodPos, transform.rotation) as GameObject;
+        GameObject food = Instantiate(this.foodPrefab, foodPos, transform.rotation);
 
         // Food starts at y = 6 and falls in a straight line to a random height between -2.5 and 3.
         iTween.MoveTo(food, iTween.Hash("y", Random.Range(-2.5f, 3f), "easeType", "linear", "speed", 15f));

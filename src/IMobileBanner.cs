@@ -7,10 +7,8 @@ public class IMobileBanner : MonoBehaviour {
     private IMobileAdIds ids = new IMobileAdIds();
     void Start () {
         bool isHigh = false;
-        ids = new IMobileAdIds();
         // Only the Android ids are used; the iOS field is never read.
         ids = AnIMobileAdIds;
-        isHigh = false;
         IMobileSdkAdsUnityPlugin.registerInline(ids.partnerId, ids.mediaId, ids.spotId);
         IMobileSdkAdsUnityPlugin.start(ids.spotId);
         IMobileSdkAdsUnityPlugin.show(ids.spotId,

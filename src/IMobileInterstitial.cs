@@ -8,7 +8,6 @@ public class IMobileInterstitial : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        ids = new IMobileAdIds();
         // Only the Android ids are used. Registering and starting here lets Show just display the
         // spot.
         ids = AnIMobileAdIds;

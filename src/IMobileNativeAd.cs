@@ -39,7 +39,6 @@ public class IMobileNativeAd : MonoBehaviour {
 
     void Init(){
         isInit = true;
-        ids = new IMobileAdIds();
         ids = AnIMobileAdIds;
         IMobileSdkAdsUnityPlugin.registerInline(ids.partnerId, ids.mediaId, ids.spotId);
         IMobileSdkAdsUnityPlugin.start(ids.spotId);

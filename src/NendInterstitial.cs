@@ -7,9 +7,8 @@ public class NendInterstitial : MonoBehaviour  {
 
 	// Use this for initialization
     void Start () {
-        NendAdIds ids = new NendAdIds();
         // Only the Android ids are used. Load runs on Start so that Show can display at once.
-        ids = AnNendIds;
+        NendAdIds ids = AnNendIds;
         NendUnityPlugin.AD.NendAdInterstitial.Instance.Load(ids.API_KEY, ids.SPOT_ID);
     }
 

@@ -45,8 +45,7 @@ public class Player : MonoBehaviour {
 		// Type 0 means no pet has been chosen yet, so this is the first launch.
 		if (GetPlayerType() == 0) {
 			SetPlayerType (1);
-			string playerName = Define.DEFAULT_PLAYER_NAME;
-			SetPlayerName (playerName);
+			SetPlayerName (Define.DEFAULT_PLAYER_NAME);
 			SetPlayerGraphic ();
 			StartMoveRandom ();
 			FindObjectOfType<AppManager> ().ShowNewDialog ();
@@ -76,8 +75,7 @@ public class Player : MonoBehaviour {
 			isMoveToTapPos = false;
 		}
 		if (isMoveToTapPos) {
-			float moveSpeed = foodMoveSpeed;
-			transform.position = Vector2.MoveTowards (transform.position, goalPos, moveSpeed * Time.deltaTime);
+			transform.position = Vector2.MoveTowards (transform.position, goalPos, foodMoveSpeed * Time.deltaTime);
 			if (Vector2.Distance(transform.position, goalPos) <= 0.1f) {
 				isMoveToTapPos = false;
 				EndMove ();
@@ -164,12 +162,7 @@ public class Player : MonoBehaviour {
 			transform.localScale = new Vector3 (transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
 		}
 			
-		float xDiff = 0;
-		if (isFlip) {
-			xDiff = transform.position.x - mousePosObj.transform.position.x;
-		} else {
-			xDiff = transform.position.x - mousePosObj.transform.position.x;
-		}
+		float xDiff = transform.position.x - mousePosObj.transform.position.x;
 		float yDiff = transform.position.y - mousePosObj.transform.position.y;
 		// Shifts the goal by the offset between the pet and the mouse_pos marker, so that marker,
 		// not the pet origin, lands on the food.

@@ -66,8 +66,7 @@ public class ServerNotice:MonoBehaviour{
 	}
 
 	private IEnumerator GetJson(Action<serverNoticeData[]> callback) {
-		var serverNoticeUrl = Define.SERVER_NOTICE_URL;
-		WWW www = new WWW(serverNoticeUrl);
+		WWW www = new WWW(Define.SERVER_NOTICE_URL);
 		yield return www;
         // Network errors, non-JSON replies and JSON that is not a notice array all yield an empty
         // list, so the callback always runs.

@@ -48,7 +48,7 @@ public class WaterManager : MonoBehaviour {
 		if (sitNum > sitList.Count) {
 			for (int i = 0, addNum = sitNum - sitList.Count; i < addNum; i++) {
 				Vector2 position = new Vector2(UnityEngine.Random.Range(-3f, 3f), UnityEngine.Random.Range(-4f, 2f));
-				GameObject obj = Instantiate( sitPrefab, position, transform.rotation) as GameObject;
+				GameObject obj = Instantiate( sitPrefab, position, transform.rotation);
 				obj.transform.eulerAngles += new Vector3(0, 0, UnityEngine.Random.Range(-180f, 180f));
 				obj.transform.localScale += new Vector3(UnityEngine.Random.Range(-0.25f, 0.25f),UnityEngine.Random.Range(-0.25f, 0.25f));
 				sitList.Add(obj);
