@@ -112,23 +112,23 @@ public class Player : MonoBehaviour {
 	void StartMoveRandom(){
 		isMoving = true;
 		SetPlayerAnimation ("Walk");
-		float x, z;
+		float x, y;
 		int tryCount = 0;
 		// Retries until the horizontal distance to the goal is at least the vertical one, so walks
 		// look mostly sideways; stops after 101 tries anyway.
 		while (true) {
 			x = Random.Range (-2.8f, 2.8f);
-			z = Random.Range (-4.5f, 3.4f);
-			if (Mathf.Abs (x - transform.position.x) >= Mathf.Abs (z - transform.position.y)) {
+			y = Random.Range (-4.5f, 3.4f);
+			if (Mathf.Abs (x - transform.position.x) >= Mathf.Abs (y - transform.position.y)) {
 				break;
 			}
 			tryCount++;
 			if (tryCount > 100) {
 				break;
 			}
-		};
+		}
 		// The z of -0.1 keeps the pet in front.
-		goalPos = new Vector3 (x, z, -0.1f);
+		goalPos = new Vector3 (x, y, -0.1f);
 		
 		isFlip = goalPos.x > transform.position.x;
 		if (isFlip && transform.localScale.x > 0) {
